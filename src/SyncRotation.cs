@@ -1,0 +1,15 @@
+using UnityEngine;
+
+public class SyncRotation : MonoBehaviour {
+	public Transform target;
+	
+	void Start () {
+		// Without a target this component removes itself instead of failing every frame.
+		if( !target) Destroy( this);
+	}
+	
+	void Update () {
+		transform.rotation 
+			= target.rotation;
+	}
+}

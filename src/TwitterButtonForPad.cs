@@ -1,0 +1,15 @@
+using UnityEngine;
+
+/// <summary>
+/// Placeholder component with no behaviour.
+/// </summary>
+public class TwitterButtonForPad : MonoBehaviour {
+
+	void Start () {
+		
+	}
+
+	void Update () {
+		
+	}
+}
