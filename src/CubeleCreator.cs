@@ -63,11 +63,12 @@ public class CubeleCreator : MonoBehaviour
         }
         Cubele[] objs = cubeles.GetComponentsInChildren<Cubele>();
         foreach (Cubele c in objs) {
-            // Indexes the particles by type, so a Rainbow (100) block still here would be outside
-            // the array.
+            // Indexes the particles by type; a Rainbow (100) block left from a round has no particle.
+            if (c.CubeType != Cubele.Type.Rainbow) {
             GameObject g = (GameObject)Instantiate(particlePrefabs [(int)c.CubeType],
                               c.gameObject.transform.position, c.gameObject.transform.rotation);
             Destroy(g, 1f);
+            }
             DestroyImmediate(c.gameObject);
             // One block per 0.1 s, giving a staggered clear-out.
             yield return new WaitForSeconds(0.1f);
