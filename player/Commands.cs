@@ -30,12 +30,15 @@ public static class Commands {
 			else n = 1;
 			Engine.ClickGui( rest, n);
 			Engine.Frame();
+			if( Engine.gui.FindAll( s => s == "[" + rest + "]").Count < n) Console.WriteLine( "No GUI button " + rest);
 			break;
 		case "press":
 			if( a.Length == 3 && Num( a[1], out x) && Num( a[2], out y)) Press( new Vector3( x, y, 0));
 			else {
 				GameObject g = Find( rest, false);
-				if( g) Press( Camera.main.WorldToScreenPoint( g.transform.position));
+				if( !g) break;
+				Vector3 p = Camera.main.WorldToScreenPoint( g.transform.position);
+				Press( new Vector3( p.x, p.y, 0));
 			}
 			break;
 		case "move":

@@ -18,6 +18,7 @@ public static class Scenes {
 	}
 
 	static void Splash(){
+		Cam( false);
 		// NGUI's root scales pixels to the 2 units of the screen height.
 		GameObject ui = Obj( "UI Root", null);
 		ui.transform.localScale = Vector3.one * (2f / Screen.height);
@@ -255,13 +256,14 @@ public static class Scenes {
 		if( touch) g.AddComponent<OnTouchDown>();
 	}
 
-	// A large collider behind the blocks: pressing beside the cube turns it.
+	// A large collider behind the blocks: pressing beside the cube turns it. The drag is in
+	// pixels, so the scene's turn is half a degree a pixel.
 	static void Back(){
 		GameObject g = Obj( "BackGround", null);
 		g.AddComponent<BoxCollider>();
 		g.transform.position = new Vector3( 0, 0, 20);
 		g.transform.localScale = new Vector3( 100, 100, 1);
-		g.AddComponent<BackGround>();
+		g.AddComponent<BackGround>().rotSpeed = 0.5f;
 	}
 
 	static void BGM(){

@@ -40,9 +40,7 @@ public class HighScoreManager {
 		return PlayerPrefs.GetInt( "TUME_" + stageId, Commons.TUME_NOT_CLEARED_HANDS);
 	}
 
-	// Keeps the fewest steps: a solution in more steps than the stored one changes nothing.
 	public void SetTumeHands( string stageId, int hands){
-		if( hands >= GetTumeHands( stageId)) return;
 		PlayerPrefs.SetInt( "TUME_" + stageId, hands);
 		PlayerPrefs.Save();
 	}

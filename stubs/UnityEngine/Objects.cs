@@ -147,7 +147,7 @@ namespace UnityEngine
 				localScale = p is null ? ws : new Vector3(ws.x / p.lossyScale.x, ws.y / p.lossyScale.y, ws.z / p.lossyScale.z);
 			}
 		}
-		public Vector3 lossyScale => p is null ? localScale : Vector3.Scale(p.lossyScale, localScale);
+		internal Vector3 lossyScale => p is null ? localScale : Vector3.Scale(p.lossyScale, localScale);
 		public Vector3 position
 		{
 			get => p is null ? localPosition : p.TransformPoint(localPosition);
