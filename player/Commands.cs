@@ -14,6 +14,7 @@ public static class Commands {
 		string[] a = line.Trim().Split( ' ', StringSplitOptions.RemoveEmptyEntries);
 		if( a.Length == 0) return;
 		string rest = line.Trim().Substring( a[0].Length).Trim();
+		string scene = Engine.sceneName;
 		float x, y;
 		switch( a[0]){
 		case "wait":
@@ -64,6 +65,8 @@ public static class Commands {
 			Console.WriteLine( "Unknown command: " + a[0]);
 			break;
 		}
+		// A scene that a command loaded gets its first frame, so its buttons are wired, as a user sees it.
+		if( Engine.sceneName != scene) Engine.Frame();
 	}
 
 	static bool Num( string s, out float f){

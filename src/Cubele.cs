@@ -500,14 +500,14 @@ public class Cubele : MonoBehaviour
 
     /// <summary>
     /// Rounds half away from zero, so -2.5 gives -3 and 2.5 gives 3. Mathf.Round alone gives 2 for
-    /// 2.5.
+    /// 2.5, so the halves are added before flooring.
     /// </summary>
     int R(float f)
     {
         if (f == 0) {
             return 0;
         }
-        int n = (int)((f / Mathf.Abs(f)) * Mathf.Round(Mathf.Abs(f)));
+        int n = (int)((f / Mathf.Abs(f)) * Mathf.Floor(Mathf.Abs(f) + 0.5f));
         return n;
     }
 }

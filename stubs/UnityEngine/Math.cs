@@ -106,6 +106,7 @@ namespace UnityEngine
 		public static int Max(int a, int b) => Math.Max(a, b);
 		public static float Round(float f) => (float)Math.Round(f);
 		public static float Ceil(float f) => (float)Math.Ceiling(f);
+		public static float Floor(float f) => (float)Math.Floor(f);
 		public static float Sign(float f) => f >= 0 ? 1 : -1;
 		public static float Sqrt(float f) => (float)Math.Sqrt(f);
 		public static float Clamp(float v, float a, float b) => v < a ? a : v > b ? b : v;
