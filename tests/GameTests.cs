@@ -183,8 +183,9 @@ public class GameTests {
 		Assert.Equal( 58, Play.All<Cubele>().Count);
 		List<Cubele> rest = GM.cubeleList.GetRange( 0, 9);
 		Keep( rest.ConvertAll( c => c.name).ToArray());
-		for( int k = 0; k < 8; k++) rest[k].CubeType = (Cubele.Type)(k / 2);
-		rest[8].CubeType = Cubele.Type.Rainbow;
+		for( int k = 0; k < 7; k++) rest[k].CubeType = (Cubele.Type)(k / 2);
+		// The unpressed rainbow is still there when the round ends.
+		rest[7].CubeType = rest[8].CubeType = Cubele.Type.Rainbow;
 		Play.Do( "press " + rest[8].name, "release", "wait 0.4");
 		Assert.All( rest, c => Assert.Equal( c.CubeType == rest[8].CubeType, c.transform.localScale.x > 1.1f));
 		Play.Do( "wait 3");
