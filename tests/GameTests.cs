@@ -32,11 +32,6 @@ public class GameTests {
 		}
 	}
 
-	static string Move( string name, Vector3 axis, float units){
-		Vector3 d = Play.Step( Play.Block( name), axis) * units;
-		return FormattableString.Invariant( $"move {d.x} {d.y}");
-	}
-
 	static int SameNeighbours( Cubele c){
 		return Play.All<Cubele>().FindAll( o => o.CubeType == c.CubeType && Vector3.Distance( o.transform.localPosition, c.transform.localPosition) < 1.1f && o != c).Count;
 	}
@@ -108,16 +103,16 @@ public class GameTests {
 	public void DraggingBlockSlidesItsRowPushingOthersSnapsAndCountsStep(){
 		StartEasy();
 		Retype();
-		Play.Do( "press Cubele-3", Move( "Cubele-3", Vector3.right, 0.6f));
+		Play.Do( "press Cubele-3", Play.Move( Play.Block( "Cubele-3"), Vector3.right, 0.6f));
 		Assert.True( P( "Cubele-3").x > -0.8f && P( "Cubele-3").x < -0.2f, "follows the pointer");
 		Assert.Equal( P( "Cubele-3").x + 1, P( "Cubele-12").x, 3);
-		Play.Do( Move( "Cubele-3", Vector3.right, 0.6f), "release", "wait 1");
+		Play.Do( Play.Move( Play.Block( "Cubele-3"), Vector3.right, 0.6f), "release", "wait 1");
 		Assert.Equal( new Vector3( 0, 0, -1), P( "Cubele-3"));
 		Assert.Equal( new Vector3( 1, 0, -1), P( "Cubele-12"));
 		Assert.Equal( new Vector3( 2, 0, -1), P( "Cubele-21"));
 		Assert.Equal( 1, GM.steps);
 		Assert.Equal( 27, Play.All<Cubele>().Count);
-		Play.Do( "press Cubele-3", Move( "Cubele-3", Vector3.right, 20), "release", "wait 1");
+		Play.Do( "press Cubele-3", Play.Move( Play.Block( "Cubele-3"), Vector3.right, 20), "release", "wait 1");
 		Assert.Equal( new Vector3( 0, 0, -1), P( "Cubele-3"));
 		Assert.Equal( new Vector3( 2, 0, -1), P( "Cubele-21"));
 		Assert.Equal( 1, GM.steps);
@@ -233,10 +228,10 @@ public class GameTests {
 	[Fact]
 	public void CubeleReleaseRoundsHalfAwayFromZeroAndRowStaysInPlayArea(){
 		StartEasy();
-		Play.Do( "press Cubele-21", Move( "Cubele-21", Vector3.right, 3.65f));
+		Play.Do( "press Cubele-21", Play.Move( Play.Block( "Cubele-21"), Vector3.right, 3.65f));
 		float x = P( "Cubele-21").x;
 		Assert.InRange( x, 3.5f, 4);
-		Play.Do( Move( "Cubele-21", Vector3.right, 1));
+		Play.Do( Play.Move( Play.Block( "Cubele-21"), Vector3.right, 1));
 		Assert.Equal( x, P( "Cubele-21").x);
 		Play.Do( "release");
 		Assert.Equal( 4, P( "Cubele-21").x);

@@ -65,11 +65,18 @@ public static class Play {
 	}
 
 	/// <summary>
+	/// The move command that drags block b by units along the local axis.
+	/// </summary>
+	public static string Move( Cubele b, Vector3 axis, float units){
+		Vector3 d = Step( b, axis) * units;
+		return "move " + F( d.x) + " " + F( d.y);
+	}
+
+	/// <summary>
 	/// Presses block b and drags it by units along the local axis, then lets go.
 	/// </summary>
 	public static string Slide( Cubele b, Vector3 axis, float units = 1){
-		Vector3 d = Step( b, axis) * units;
-		return Do( "press " + b.name, "move " + F( d.x) + " " + F( d.y), "release");
+		return Do( "press " + b.name, Move( b, axis, units), "release");
 	}
 
 	static string F( float f){
