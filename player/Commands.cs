@@ -130,15 +130,25 @@ public static class Commands {
 		return ((float)Math.Round( f, 2) + 0f).ToString( "0.##", CultureInfo.InvariantCulture);
 	}
 
+	static string C( Color c){
+		return "(" + F( c.r) + ", " + F( c.g) + ", " + F( c.b) + ")";
+	}
+
 	static void Show(){
 		Console.WriteLine( "Scene " + Engine.sceneName);
 		List<GameObject> live = Engine.Live().FindAll( g => g.activeInHierarchy);
 		foreach( GameObject g in live){
 			UILabel l = g.GetComponent<UILabel>();
-			if( l && l.enabled) Console.WriteLine( "Label " + g.name + ": " + l.text);
+			if( !l || !l.enabled) continue;
+			Color k = l.color;
+			Console.WriteLine( "Label " + g.name + ": " + l.text + (k.r == 1 && k.g == 1 && k.b == 1 ? string.Empty : " colour " + C( k)));
 		}
 		foreach( GameObject g in live){
 			if( g.GetComponent<UIButtonMessage>()) Console.WriteLine( "Button " + g.name + (Disabled( g) ? " (disabled)" : string.Empty));
+		}
+		foreach( GameObject g in live){
+			UISlicedSprite sp = g.GetComponent<UISlicedSprite>();
+			if( sp && sp.enabled) Console.WriteLine( "Sprite " + (g.transform.parent ? g.transform.parent.name + "/" : string.Empty) + g.name);
 		}
 		foreach( GameObject g in live){
 			Cubele c = g.GetComponent<Cubele>();
@@ -146,7 +156,7 @@ public static class Commands {
 			if( !c && !cc) continue;
 			Vector3 v = g.transform.localPosition;
 			Vector3 s = Camera.main.WorldToScreenPoint( g.transform.position);
-			Console.WriteLine( g.name + " " + (c ? c.CubeType.ToString() : cc.CubeType.ToString()) + " (" + F( v.x) + ", " + F( v.y) + ", " + F( v.z) + ") at (" + (int)Math.Round( s.x) + ", " + (int)Math.Round( s.y) + ")");
+			Console.WriteLine( g.name + " " + (c ? c.CubeType.ToString() : cc.CubeType.ToString()) + " (" + F( v.x) + ", " + F( v.y) + ", " + F( v.z) + ") at (" + (int)Math.Round( s.x) + ", " + (int)Math.Round( s.y) + ") colour " + C( g.GetComponent<Renderer>().sharedMaterial.color));
 		}
 		List<string> row = new List<string>();
 		foreach( string s in Engine.gui){

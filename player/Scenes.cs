@@ -79,9 +79,9 @@ public static class Scenes {
 			StageButton b = Button( "Stage" + (k + 1), sb.gameObject, null, null).AddComponent<StageButton>();
 			b.label = b.gameObject.AddComponent<UILabel>();
 			b.message = b.GetComponent<UIButtonMessage>();
-			b.cleared = b.gameObject.AddComponent<UISlicedSprite>();
-			b.notCleared = b.gameObject.AddComponent<UISlicedSprite>();
-			b.clearFailed = b.gameObject.AddComponent<UISlicedSprite>();
+			b.cleared = Add<UISlicedSprite>( "Cleared", b.gameObject);
+			b.notCleared = Add<UISlicedSprite>( "NotCleared", b.gameObject);
+			b.clearFailed = Add<UISlicedSprite>( "ClearFailed", b.gameObject);
 			sb.buttons[k] = b;
 		}
 		sm.lockLayer = Button( "Lock", ui, s, "LockClicked");

@@ -191,7 +191,7 @@ public class CubeleGameMaster : MonoBehaviour {
 					h.HighScore_Easy = total;
 				}
 				high = h.HighScore_Easy;
-			} else if (num == 4) {
+			} else if (num == 4 && !isTutorial) {
 				if (total > h.HighScore_Normal) {
 					h.HighScore_Normal = total;
 				}

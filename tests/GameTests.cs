@@ -223,6 +223,8 @@ public class GameTests {
 		Assert.Equal( 4, Play.All<Cubele>().Count);
 		Assert.DoesNotContain( Play.All<Cubele>(), c => c.CubeType == Cubele.Type.Red);
 		Assert.True( Play.Shown( "ScorePanel"));
+		Play.Do( "click home", "click score");
+		Assert.Equal( " 00000000", Play.Text( "normal"));
 	}
 
 	[Fact]

@@ -24,10 +24,6 @@ public class ScreenTests {
 		return string.Join( " ", new[]{ "HomePanel", "ScorePanel", "AboutPanel", "HelpPanel"}.Where( Play.Shown));
 	}
 
-	static StageButton Button( string name){
-		return Play.All<StageButton>().Find( b => b.name == name);
-	}
-
 	[Fact]
 	public void SplashFitsAnIPadScreenThenOpensHome(){
 		try {
@@ -77,9 +73,7 @@ public class ScreenTests {
 		Play.Do( "wait 0.1");
 		Assert.Equal( "Chapter 1", Play.Text( "StageName"));
 		Assert.Equal( "Stage1 Stage2 Stage3", string.Join( " ", Play.All<StageButton>().Select( b => b.name)));
-		Assert.True( Button( "Stage1").cleared.enabled && !Button( "Stage1").clearFailed.enabled);
-		Assert.True( Button( "Stage2").clearFailed.enabled && !Button( "Stage2").cleared.enabled);
-		Assert.True( Button( "Stage3").notCleared.enabled && !Button( "Stage3").cleared.enabled);
+		Assert.Contains( "Sprite Stage1/Cleared\nSprite Stage2/ClearFailed\nSprite Stage3/NotCleared\n", Play.Do( "show"));
 		Assert.False( Play.Shown( "Lock") || Play.Shown( "Prev"));
 		Play.Do( "click Next");
 		Assert.Equal( "Chapter 2", Play.Text( "StageName"));
@@ -158,7 +152,7 @@ public class ScreenTests {
 		Assert.Equal( 27, Play.All<Cubele>().Count);
 		Assert.All( Play.All<Cubele>(), c => Assert.Contains( c.GetComponent<Renderer>().sharedMaterial.color, night.cubeMaterials.Select( x => x.color)));
 		Play.Do( "gui Back To Home", "wait 0.1");
-		Assert.Equal( Color.yellow, Play.All<UILabel>().Find( l => l.name == "Title").color);
+		Assert.Contains( "Label Title: CUBELE colour (1, 0.92, 0.02)\n", Play.Do( "show"));
 		Play.Do( "click PlayEasy", "wait 4.2");
 		Assert.All( Play.All<Cubele>(), c => Assert.Contains( c.GetComponent<Renderer>().sharedMaterial.color, night.cubeMaterials.Select( x => x.color)));
 	}
