@@ -52,7 +52,8 @@ public class BackGround : MonoBehaviour {
 	public void OnMouseDrag(){
 		if( CubeleGameMaster.i && CubeleGameMaster.i.pausing) return;
 		
-		if( target){
+		// While cubes are moving the press was refused, so the drag only follows the pointer.
+		if( target && !(CubeleGameMaster.i && CubeleGameMaster.i.State == CubeleGameMaster.GameState.MovingCubeles)){
 			Vector3 nv = (OnTouchDown.pos - pos) * rotSpeed;
 			float tmp = nv.x;
 			nv.x = nv.y;

@@ -86,7 +86,7 @@ public class Cubele : MonoBehaviour
                 Color c = colors[(int)value];
                 // 200/255 gives about 78% opacity.
                 c.a = 200f / 255f;
-                gameObject.GetComponent<Renderer>().sharedMaterial.color = c;
+                gameObject.GetComponent<Renderer>().material.color = c;
             }
         }
     }
@@ -171,7 +171,7 @@ public class Cubele : MonoBehaviour
         Ray ray = Camera.main.ScreenPointToRay(mousePos);
         // If the ray misses, the flags keep their previous values and the row search below uses
         // them.
-        if (Physics.Raycast(ray, out hit, layerMask)) {
+        if (Physics.Raycast(ray, out hit, Mathf.Infinity, layerMask)) {
             // Calc mouse move direction
             Vector3 p = transform.InverseTransformPoint(hit.transform.position) -
                 transform.InverseTransformPoint(hit.point);

@@ -149,8 +149,8 @@ public class CubeleCreator : MonoBehaviour
         Cubele[] list = CubeleGameMaster.i.cubeleList.ToArray();
 
         // Recolours any block with 3 or more same-coloured blocks in range, including itself, to
-        // the colour rarest around it. This repeats until a full pass changes nothing. The loop
-        // only ends if every block can reach that state.
+        // the colour rarest around it, when that colour leaves it under 3. This repeats until a
+        // full pass changes nothing; a block that no colour brings under 3 keeps its colour.
         bool repeat = true;
         while (repeat) {
             repeat = false;
@@ -172,8 +172,10 @@ public class CubeleCreator : MonoBehaviour
                             minValue = colors [i];
                         }
                     }
-                    list [k].CubeType = newType;
-                    repeat = true;
+                    if (minValue < 2) {
+                        list [k].CubeType = newType;
+                        repeat = true;
+                    }
                 }
             }
         }

@@ -44,10 +44,11 @@ public class CubeleIO : MonoBehaviour {
 		XmlSerializer s = new XmlSerializer(typeof(string[][]));
 		StringReader reader = new StringReader(xml);
 		string[][] arr = (string[][])s.Deserialize(reader);
-		// Each load leaves this new GameObject in the scene; it is never destroyed here.
+		// The helper object is destroyed once the cubes are made.
 		GameObject go = new GameObject();
 		CubeleIO cio = go.AddComponent<CubeleIO>();
 		cio.Create(arr, prefab, holder);
+		Destroy(go);
 	}
 	
 	// CubeleCubes from WWW
@@ -55,6 +56,7 @@ public class CubeleIO : MonoBehaviour {
 		GameObject go = new GameObject();
 		CubeleIO cio = go.AddComponent<CubeleIO>();
 		cio.Create(data, prefab, holder);
+		Destroy(go);
 	}
 
 	/// <summary>

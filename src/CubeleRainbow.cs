@@ -3,15 +3,15 @@ using UnityEngine;
 public class CubeleRainbow : MonoBehaviour {
 	private int idx = 0;
 	/// <summary>
-	/// Field initialisers run before Time is ready for a component, so the first switch timing
-	/// depends on this starting value.
+	/// The time of the next switch. Time can't be read in a field initialiser, so Start sets it.
 	/// </summary>
-	private float nt = Time.time;
+	private float nt;
 	public Material[] materials;
 	
 	// Use this for initialization
 	void Start () {
 		idx = 0;
+		nt = Time.time;
 		gameObject.GetComponent<Renderer>().material = materials[idx];
 	}
 	

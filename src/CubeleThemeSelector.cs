@@ -41,8 +41,8 @@ public class CubeleThemeSelector : MonoBehaviour {
       if(GUILayout.Button( theme.themeName )) {
         man.current = theme;
         man.UpdateTheme();
-        // Every click starts another rebuild, and rebuilds can overlap while cubes are still being
-        // deleted.
+        // A click stops the rebuild still running, so that rebuilds never overlap.
+        StopAllCoroutines();
         StartCoroutine( CreateCubes () );
       }
       GUILayout.EndHorizontal();

@@ -30,12 +30,13 @@ public class PuzzleResultManager : MonoBehaviour {
 	void Start () {
     i = this;
     c = clear.color;
-    // Random values fill the labels until the real score arrives.
+    // Random values fill the labels until the real score arrives. Their cubes left are never 0,
+    // so they are no clear and report no achievement.
     SetScore(
        Random.Range(-9999999, 9999999),
        Random.Range(-9999999, 9999999),
        Random.Range(-9999999, 9999999),
-       Random.Range(-9999999, 9999999)
+       Random.Range(1, 9999999)
     );
 	}
 
@@ -67,7 +68,7 @@ public class PuzzleResultManager : MonoBehaviour {
 
     // With no stage loaded, resultText and the Next button keep their earlier state.
     if(CubeleCreateStrategy.i != null && CubeleCreateStrategy.i.stage != null) {
-      resultText = "I Played CUBELE TUME mode and solved Stage '" + CubeleCreateStrategy.i.stage.stageName + "'.";
+      resultText = "I Played CUBELE TUME mode and " + (restCube <= 0 ? "solved" : "failed") + " Stage '" + CubeleCreateStrategy.i.stage.stageName + "'.";
       var nid = CubeleCreateStrategy.i.stage.nextStageId;
       if(nid != null && nid.Length > 0) {
         next.gameObject.SetActive( true );

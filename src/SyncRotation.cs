@@ -5,7 +5,7 @@ public class SyncRotation : MonoBehaviour {
 	
 	void Start () {
 		// Without a target this component removes itself instead of failing every frame.
-		if( !target) Destroy( this);
+		if( !target) DestroyImmediate( this);
 	}
 	
 	void Update () {

@@ -70,6 +70,10 @@ public class GameTests {
 			Assert.True( SameNeighbours( c) < 2, c.name + " touches two of its colour");
 		}
 		Assert.Equal( 64, places.Count);
+		// A large gravity area: a block may have three of each colour in range, and the colour check still ends.
+		GM.gravityArea = 1.5f;
+		Assert.True( System.Threading.Tasks.Task.Run( () => Play.Do( "click restart", "wait 11")).Wait( 20000), "the colour check hangs");
+		Assert.Equal( 64, Play.All<Cubele>().Count);
 	}
 
 	[Fact]

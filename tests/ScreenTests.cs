@@ -143,9 +143,20 @@ public class ScreenTests {
 	[Fact]
 	public void ThemeChangesBackdropLabelAndCubesForTheNextGame(){
 		Play.Start( "Home");
-		Play.Do( "wait 0.1", "click Theme", "wait 0.1", "gui night", "wait 1.5");
+		Play.Do( "wait 0.1", "click Theme", "wait 0.1");
 		CubeleThemeManager m = CubeleThemeManager.i;
 		CubeleTheme night = m.themes[1];
+		// A theme without materials colours each block by its type.
+		m.themes[0].cubeMaterials = new Material[0];
+		Play.Do( "gui default", "wait 1.5");
+		Color[] plain = { Color.red, Color.green, Color.blue, Color.white};
+		Assert.All( Play.All<Cubele>(), c => {
+			Color k = plain[(int)c.CubeType];
+			k.a = 200f / 255f;
+			Assert.Equal( k, c.GetComponent<Renderer>().sharedMaterial.color);
+		});
+		// A click while the last theme's blocks fly in replaces them without an error.
+		Assert.DoesNotContain( "Exception", Play.Do( "gui default", "wait 1", "gui night", "wait 1.5"));
 		Assert.Equal( "ThemeSelector", Engine.sceneName);
 		Assert.Same( night.backdrop, m.backdrop.material.mainTexture);
 		Assert.Equal( Color.yellow, m.label.color);

@@ -11,6 +11,7 @@ namespace UnityEngine
 	public enum PrimitiveType { Cube, Plane }
 	public enum SendMessageOptions { RequireReceiver, DontRequireReceiver }
 	public class SerializeField : Attribute { }
+	public class MissingReferenceException : Exception { public MissingReferenceException(string m) : base(m) { } }
 	public class ExecuteInEditMode : Attribute { }
 
 	public class Object
@@ -93,7 +94,8 @@ namespace UnityEngine
 	{
 		internal GameObject go;
 		public GameObject gameObject => go;
-		public Transform transform => go.transform;
+		// A destroyed component's transform throws, as in Unity.
+		public Transform transform => dead ? throw new MissingReferenceException("The object of type " + GetType().Name + " has been destroyed") : go.transform;
 		public T GetComponent<T>() => go.GetComponent<T>();
 		public T[] GetComponentsInChildren<T>(bool includeInactive = false) => go.GetComponentsInChildren<T>(includeInactive);
 	}
