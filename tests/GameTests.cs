@@ -72,7 +72,9 @@ public class GameTests {
 		Assert.Equal( 64, places.Count);
 		// A large gravity area: a block may have three of each colour in range, and the colour check still ends.
 		GM.gravityArea = 1.5f;
-		Assert.True( System.Threading.Tasks.Task.Run( () => Play.Do( "click restart", "wait 11")).Wait( 20000), "the colour check hangs");
+		System.Threading.Thread run = new System.Threading.Thread( () => Play.Do( "click restart", "wait 11")){ IsBackground = true};
+		run.Start();
+		Assert.True( run.Join( 20000), "the colour check hangs");
 		Assert.Equal( 64, Play.All<Cubele>().Count);
 	}
 
