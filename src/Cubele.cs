@@ -226,9 +226,10 @@ public class Cubele : MonoBehaviour
 			float angle = Vector3.Angle(camToPlane, hitPlane.transform.up);
 
 			// Too oblique a view makes plane hits swing wildly, so the drag is refused. State
-			// stays MovingCubeles and mouse up resets it.
+			// stays MovingCubeles and mouse up resets it, counting no step.
 			if (angle > Commons.MOVE_ANGLE_RESTRICTION) {
 				Destroy(hitPlane);
+				current = this.transform.localPosition;
 				return;
 			}
         }

@@ -122,6 +122,12 @@ public class GameTests {
 		Assert.Equal( new Vector3( 0, 0, -1), P( "Cubele-3"));
 		Assert.Equal( new Vector3( 2, 0, -1), P( "Cubele-21"));
 		Assert.Equal( 1, GM.steps);
+		// A press on a face seen too obliquely is refused and counts no step.
+		BackGround.target.transform.rotation = Quaternion.Euler( new Vector3( 0, 78, 0));
+		Cubele b = Play.Block( "Cubele-0");
+		Vector3 p = Camera.main.WorldToScreenPoint( b.transform.position + b.transform.rotation * new Vector3( 0, 0, -0.5f));
+		Assert.Contains( "Start Moving:Cubele-0", Play.Do( FormattableString.Invariant( $"press {p.x} {p.y}"), "release", "wait 1"));
+		Assert.Equal( 1, GM.steps);
 	}
 
 	[Fact]
