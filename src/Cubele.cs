@@ -141,9 +141,8 @@ public class Cubele : MonoBehaviour
         // 무지개 블록 클릭시
         if (CubeType == Type.Rainbow && !CubeleGameMaster.i.bomming) {
             CubeleGameMaster.i.State = CubeleGameMaster.GameState.CheckingConnections_Waiting;
-            // Becomes the colour the rainbow shows at the moment of the press; the string round
-            // trip turns that index back into a Type.
-            CubeType = (Type)((int)(System.Enum.Parse(typeof(Type), string.Empty + rainbow.GetMaterialIdx())));
+            // Becomes the colour the rainbow shows at the moment of the press.
+            CubeType = (Type)rainbow.GetMaterialIdx();
             CubeleGameMaster.i.OneStep();
             CubeleGameMaster.i.RemoveColorCubes(CubeType);
             return;

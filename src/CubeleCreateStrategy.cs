@@ -52,7 +52,7 @@ public class CubeleCreateStrategy : MonoBehaviour
 
             Cubele c = (Cubele)Instantiate(cubelePrefab, Vector3.zero, Quaternion.identity);
             c.transform.localPosition = v;
-            c.CubeType = (Cubele.Type)(int)Enum.Parse(typeof(Cubele.Type), vv[0]);
+            c.CubeType = (Cubele.Type)Enum.Parse(typeof(Cubele.Type), vv[0]);
 
             c.transform.parent = cubeles.transform;
             c.name = "Cubele-" + id;

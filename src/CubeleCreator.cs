@@ -168,7 +168,7 @@ public class CubeleCreator : MonoBehaviour
                     int minValue = int.MaxValue;
                     for (int i = 0; i < colors.Length; i++) {
                         if (colors [i] < minValue) {
-                            newType = (Cubele.Type)((int)(Enum.Parse(typeof(Cubele.Type), string.Empty + i)));
+                            newType = (Cubele.Type)i;
                             minValue = colors [i];
                         }
                     }

@@ -135,8 +135,7 @@ public class CubeleThemeSelector : MonoBehaviour {
           int min = int.MaxValue;
           for(int j = 0; j < colors.Length; j++) {
             if(colors[j] < min) {
-              // Parsing the number as a string maps index j back to its Type value.
-              newType = (Cubele.Type)System.Enum.Parse( typeof( Cubele.Type ), string.Empty + j );
+              newType = (Cubele.Type)j;
               min = colors[j];
             }
           }
