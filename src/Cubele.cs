@@ -507,7 +507,6 @@ public class Cubele : MonoBehaviour
         if (f == 0) {
             return 0;
         }
-        int n = (int)((f / Mathf.Abs(f)) * Mathf.Floor(Mathf.Abs(f) + 0.5f));
-        return n;
+        return (int)((f / Mathf.Abs(f)) * Mathf.Floor(Mathf.Abs(f) + 0.5f));
     }
 }

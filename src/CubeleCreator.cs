@@ -158,7 +158,6 @@ public class CubeleCreator : MonoBehaviour
                 int[] colors = new int[CubeleGameMaster.i.types.Length];
                 Collider[] cc = Physics.OverlapSphere(list [k].transform.position,
                                     CubeleGameMaster.i.gravityArea, layerMask);
-                List<Cubele> cubels = new List<Cubele>();
                 foreach (Collider c in cc) {
                     Cubele cbl = c.gameObject.GetComponent<Cubele>();
                     colors [(int)cbl.CubeType] += 1;

@@ -89,8 +89,7 @@ public class CubeleIO : MonoBehaviour {
 	public static StageList XMLToStageList(string xml) {
 		XmlSerializer s = new XmlSerializer(typeof(StageList));
 		StringReader reader = new StringReader(xml);
-		StageList sl = (StageList) s.Deserialize(reader);
-		return sl;
+		return (StageList) s.Deserialize(reader);
 	}
 	
 	// Serialize StageList to XML

@@ -125,7 +125,6 @@ public class CubeleThemeSelector : MonoBehaviour {
         int[] colors = new int[4];
         Collider[] colliders = Physics.OverlapSphere( list[i].transform.position, 0.55f, layerMask );
 
-        List<Cubele> cubels = new List<Cubele>();
         foreach( var collider in colliders ) {
           var neighbor = collider.gameObject.GetComponent<Cubele>();
           colors[(int)neighbor.CubeType] ++;

@@ -9,7 +9,7 @@ public class HUD : MonoBehaviour {
 			CubeleCreateStrategy p = FindObjectOfType(typeof(CubeleCreateStrategy)) as CubeleCreateStrategy;
 			if (!p) {
 				GameObject go = new GameObject();
-				CubeleCreateStrategy strategy = go.AddComponent<CubeleCreateStrategy>();
+				go.AddComponent<CubeleCreateStrategy>();
 				DontDestroyOnLoad(go);
 			}
 			Application.LoadLevel ("Playing");

@@ -27,10 +27,10 @@ public class HomeManager : MonoBehaviour {
 	
 	public void UpdateView () {
 		Debug.Log( "UpdateView()");
-		easy.text = string.Empty + Format( HighScoreManager.i.HighScore_Easy);
-		normal.text = string.Empty + Format( HighScoreManager.i.HighScore_Normal);
-		hard.text = string.Empty + Format( HighScoreManager.i.HighScore_Hard);
-		mugen.text = string.Empty + Format( HighScoreManager.i.HighScore_Mugen);
+		easy.text = Format( HighScoreManager.i.HighScore_Easy);
+		normal.text = Format( HighScoreManager.i.HighScore_Normal);
+		hard.text = Format( HighScoreManager.i.HighScore_Hard);
+		mugen.text = Format( HighScoreManager.i.HighScore_Mugen);
 	}
 	
 	/// <summary>

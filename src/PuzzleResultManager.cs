@@ -88,8 +88,7 @@ public class PuzzleResultManager : MonoBehaviour {
 
   // For Again button.
   public void Again() {
-    var nid = CubeleCreateStrategy.i.stage.stageId;
-    Load( nid );
+    Load( CubeleCreateStrategy.i.stage.stageId );
   }
 
   /// <summary>
@@ -102,7 +101,7 @@ public class PuzzleResultManager : MonoBehaviour {
     PlayerPrefs.Save();
 
     GameObject obj = new GameObject();
-    var cc = obj.AddComponent<CubeleCreateStrategy>();
+    obj.AddComponent<CubeleCreateStrategy>();
     DontDestroyOnLoad( obj );
 
     Application.LoadLevel("Playing");

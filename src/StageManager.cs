@@ -164,7 +164,7 @@ public class StageManager : MonoBehaviour {
     PlayerPrefs.Save();
 
     GameObject obj = new GameObject();
-    var cc = obj.AddComponent<CubeleCreateStrategy>();
+    obj.AddComponent<CubeleCreateStrategy>();
     DontDestroyOnLoad( obj );
 
 	  Application.LoadLevel("Playing");
