@@ -134,7 +134,7 @@ public class Cubele : MonoBehaviour
             CubeleGameMaster.i.State = CubeleGameMaster.GameState.CheckingConnections_Waiting;
             Debug.Log("Bomming");
             CubeleGameMaster.i.OneStep();
-            CubeleGameMaster.i.RemoveNeibougherCubes(this);
+            CubeleGameMaster.i.RemoveNeighbourCubes(this);
             return;
         }
 

@@ -32,9 +32,9 @@ public class CubeleCreateStrategy : MonoBehaviour
     public List<Cubele> Create(Cubele cubelePrefab, GameObject cubeles)
     {
         // The stored preference string is handed to Stage.ToStage, which turns it into a Stage.
-        string minSteps = PlayerPrefs.GetString(Commons.PREF_STAGE);
+        string xml = PlayerPrefs.GetString(Commons.PREF_STAGE);
 
-        stage = Stage.ToStage(minSteps);
+        stage = Stage.ToStage(xml);
         string[][] cb = stage.cubes;
 
         CubeleGameMaster.i.stageName.text = stage.stageName;

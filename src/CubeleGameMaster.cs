@@ -227,7 +227,7 @@ public class CubeleGameMaster : MonoBehaviour {
 		chain = 0;
 	}
 
-	public void RemoveNeibougherCubes(Cubele c) {
+	public void RemoveNeighbourCubes(Cubele c) {
 		bomming = false;
 		StartCoroutine(Flow(Neighbours(c)));
 	}

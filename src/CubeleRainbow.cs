@@ -3,24 +3,24 @@ using UnityEngine;
 public class CubeleRainbow : MonoBehaviour {
 	private int idx = 0;
 	/// <summary>
-	/// The time of the next switch. Time can't be read in a field initialiser, so Start sets it.
+	/// Time can't be read in a field initialiser, so Start sets it.
 	/// </summary>
-	private float nt;
+	private float nextSwitchTime;
 	public Material[] materials;
 	
 	// Use this for initialization
 	void Start () {
 		idx = 0;
-		nt = Time.time;
+		nextSwitchTime = Time.time;
 		gameObject.GetComponent<Renderer>().material = materials[idx];
 	}
 	
 	// Update is called once per frame
 	void Update () {
-		if (nt < Time.time) {
+		if (nextSwitchTime < Time.time) {
 			// Switches material every 0.1 seconds, wrapping round the array; an empty materials
 			// array throws.
-			nt = Time.time + 0.1f;
+			nextSwitchTime = Time.time + 0.1f;
 			idx = (idx+1) % materials.Length;
 			gameObject.GetComponent<Renderer>().material = materials[idx];
 		}

@@ -44,12 +44,12 @@ public class PuzzleResultManager : MonoBehaviour {
   /// PERFECT needs the board cleared with no more steps than the minimum, and only that case
   /// reports the achievement.
   /// </summary>
-  private void SetClearFail( bool tf, bool completed ) {
-    if(tf && completed) {
+  private void SetClearFail( bool cleared, bool completed ) {
+    if(cleared && completed) {
       clear.text = "P E R F E C T !";
       clear.color = Color.cyan;
       GooglePlayAchievement.PuzzleSolved();
-    } else if(tf) {
+    } else if(cleared) {
       clear.text = "C L E A R !";
       clear.color = c;
     } else {
@@ -95,8 +95,8 @@ public class PuzzleResultManager : MonoBehaviour {
   /// The stage text is passed through PlayerPrefs, and a new CubeleCreateStrategy is kept across
   /// the scene load so the Playing scene can pick it up.
   /// </summary>
-  void Load( string nid ) {
-    TextAsset txt = (TextAsset)Resources.Load( nid, typeof( TextAsset ) );
+  void Load( string stageId ) {
+    TextAsset txt = (TextAsset)Resources.Load( stageId, typeof( TextAsset ) );
     PlayerPrefs.SetString( Commons.PREF_STAGE, txt.text );
     PlayerPrefs.Save();
 

@@ -32,8 +32,8 @@ public class StageButton : MonoBehaviour {
   /// <summary>
   /// Exactly one of the three sprites is enabled for each status.
   /// </summary>
-  public void SetCleared ( Status c ) {
-    switch (c) {
+  public void SetCleared ( Status status ) {
+    switch (status) {
     case Status.NotCleared:
       cleared.enabled = false;
       notCleared.enabled = true;

@@ -47,9 +47,9 @@ public class StageManager : MonoBehaviour {
 
     // Every stage button is routed to the StageButton method on this object.
     foreach( var s in buttons.buttons ) {
-      var mmm = s.GetComponent<UIButtonMessage>();
-      mmm.functionName = "StageButton";
-      mmm.target = gameObject;
+      var message = s.GetComponent<UIButtonMessage>();
+      message.functionName = "StageButton";
+      message.target = gameObject;
     }
 
     Debug.Log( "Requesting product data:" );
