@@ -68,7 +68,7 @@ public class CubeleThemeSelector : MonoBehaviour {
       for( int j = 0; j < num; j++ ) {
         for( int k = 0; k < num; k++ ) {
           Cubele clone = (Cubele)Instantiate( cubelePrefab, new Vector3( i + diff, j + diff, k + diff ), Quaternion.identity );
-          var type = Random.Range( 0, 4 );
+          var type = Random.Range( 0, types.Length );
           clone.CubeType = types[type];
           clone.transform.parent = cubeles.transform;
           clone.name = "Cubele-" + count;
@@ -122,7 +122,7 @@ public class CubeleThemeSelector : MonoBehaviour {
     while( countChanged ) {
       countChanged = false;
       for( int i = 0; i < list.Length; i++ ) {
-        int[] colors = new int[4];
+        int[] colors = new int[types.Length];
         Collider[] colliders = Physics.OverlapSphere( list[i].transform.position, 0.55f, layerMask );
 
         foreach( var collider in colliders ) {
